@@ -1,5 +1,3 @@
-using HP.HPCM.Contract;
-
 namespace PolicyManager
 {
     /// <summary>
