@@ -144,7 +144,7 @@ namespace PolicyManager
         {
             string successAction = "";
             string failureAction = "";
-            string policyNamePrefix;
+            string policyName;
 
             foreach (var p in Params)
             {
@@ -153,15 +153,15 @@ namespace PolicyManager
 
                 if (GetConfigTypeForRequiredParameters(PkiProviderName, p.Name) == PkiParamConfigType.UserEntered)
                 {
-                    policyNamePrefix = "PL" + PkiProviderName + p.Name;
+                    policyName = "PL" + PkiProviderName + p.Name;
                     // The shown and hidden actions are built from the same template and differ
                     // only in the delegate and the Include choice.
-                    successAction += Resources.DynConstraintActionTemplate.Replace("<!--policyName-->", policyNamePrefix).Replace("<!--Choice-->", "ConfigItemUnHiderDelegate").Replace("<!--Include-->", "ChoiceTrue");
-                    failureAction += Resources.DynConstraintActionTemplate.Replace("<!--policyName-->", policyNamePrefix).Replace("<!--Choice-->", "ConfigItemHiderDelegate").Replace("<!--Include-->", "ChoiceFalse");
+                    successAction += Resources.DynConstraintActionTemplate.Replace("<!--policyName-->", policyName).Replace("<!--Choice-->", "ConfigItemUnHiderDelegate").Replace("<!--Include-->", "ChoiceTrue");
+                    failureAction += Resources.DynConstraintActionTemplate.Replace("<!--policyName-->", policyName).Replace("<!--Choice-->", "ConfigItemHiderDelegate").Replace("<!--Include-->", "ChoiceFalse");
                     // Each user-entered parameter uses two constraint IDs in a row: one for the
                     // required field and one for its info.
-                    DynamicConstraintsData += Resources.DynConstraintActionRequiredFieldTemplate.Replace("<!--CID-->", (constraintCounter++).ToString()).Replace("<!--PLLABEL-->", policyNamePrefix);
-                    DynamicConstraintsData += Resources.DynConstraintActionRequiredFieldInfoTemplate.Replace("<!--CID-->", (constraintCounter++).ToString()).Replace("<!--PLLABEL-->", policyNamePrefix);
+                    DynamicConstraintsData += Resources.DynConstraintActionRequiredFieldTemplate.Replace("<!--CID-->", (constraintCounter++).ToString()).Replace("<!--PLLABEL-->", policyName);
+                    DynamicConstraintsData += Resources.DynConstraintActionRequiredFieldInfoTemplate.Replace("<!--CID-->", (constraintCounter++).ToString()).Replace("<!--PLLABEL-->", policyName);
                 }
             }
 
