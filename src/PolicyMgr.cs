@@ -163,7 +163,7 @@ namespace PolicyManager
                 {
                     if (null != item.Key)
                     {
-                        // This is an ordinal-by-culture prefix test. Every key beginning
+                        // This is a culture-sensitive prefix test. Every key beginning
                         // "AssessmentItem", including all the AssessmentItems* resources, goes
                         // into the list.
                         if (item.Key.ToString().StartsWith("AssessmentItem"))  // No harm setting LS policy labels to AssessmentItems
