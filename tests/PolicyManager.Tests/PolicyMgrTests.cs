@@ -7,7 +7,7 @@ using Xunit;
 namespace PolicyManager.Tests
 {
     /// <summary>
-    /// One test per job of PolicyMgr, PolicyMetadata and CaManagerAssetHelper.
+    /// The tests of PolicyMgr, PolicyMetadata and CaManagerAssetHelper.
     /// </summary>
     public class PolicyMgrTests
     {
